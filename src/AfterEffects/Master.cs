@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 
 namespace AfterEffects
@@ -22,9 +23,9 @@ namespace AfterEffects
             Console.WriteLine("");
 
             // Create output folder if not exist
-            string folderpath = outputFolder + "\\AfterEffects";
-            string outputFile = folderpath + "\\" + projectName + ".aemark";
-            string scriptFile = folderpath + "\\ReaperImportScript.jsx";
+            string folderpath = Path.Combine(outputFolder, "AfterEffects");
+            string outputFile = Path.Combine(folderpath, projectName + ".aemark");
+            string scriptFile = Path.Combine(folderpath, "ReaperImportScript.jsx");
 
             // Call the file exporter
             Reaper_to_AE.fileManager.CreateDirectory(folderpath);
@@ -33,7 +34,7 @@ namespace AfterEffects
             Console.WriteLine("");
 
             Reaper_to_AE.fileManager.CreateEmpty(scriptFile);
-            Reaper_to_AE.fileManager.ExportInternalFile("Codebase\\AfterEffects\\aescript.txt", scriptFile);
+            Reaper_to_AE.fileManager.ExportInternalFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Codebase", "AfterEffects", "aescript.txt"), scriptFile);
 
             // GENERATING MARKERFILES
 

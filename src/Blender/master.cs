@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 using Reaper_to_AE;
 using static Reaper_to_AE.fileManager;
@@ -24,8 +25,8 @@ namespace Blender
             Console.WriteLine("");
             Console.WriteLine("");
 
-            string localOutputFolder = outputFolder + "\\Blender";
-            string outputFile = localOutputFolder + "\\" + projectName + ".py";
+            string localOutputFolder = Path.Combine(outputFolder, "Blender");
+            string outputFile = Path.Combine(localOutputFolder, projectName + ".py");
 
             // Write output
             fileManager.CreateDirectory(localOutputFolder);                 // Create local output folder /Blender inside set directory

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 using Reaper_to_AE;
 using static Reaper_to_AE.timecode;
@@ -24,10 +25,9 @@ namespace Hog4Output
             Console.WriteLine("");
             Console.WriteLine("");
 
-            // Plain string concatenation, so projectName must be a valid file name and
-            // outputFolder should not end in a backslash.
-            string localOutputFolder = outputFolder + "\\HOG4";
-            string outputFile = localOutputFolder + "\\" + projectName + ".xml";
+            // projectName must be a valid file name.
+            string localOutputFolder = Path.Combine(outputFolder, "HOG4");
+            string outputFile = Path.Combine(localOutputFolder, projectName + ".xml");
 
             // Write output
             fileManager.CreateDirectory(localOutputFolder);                 // Create local output folder /HOG4 inside set directory

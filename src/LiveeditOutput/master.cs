@@ -1,5 +1,6 @@
 using Reaper_to_AE;
 using System;
+using System.IO;
 using System.Collections.Generic;
 
 namespace LiveeditOutput {
@@ -20,8 +21,8 @@ namespace LiveeditOutput {
             Console.WriteLine("");
             Console.WriteLine("");
 
-            string LEOutput = outputFolder + @"\LiveEdit";
-            string LECSVPath = LEOutput + @"\" + projectName + ".lexml";
+            string LEOutput = Path.Combine(outputFolder, "LiveEdit");
+            string LECSVPath = Path.Combine(LEOutput, projectName + ".lexml");
 
             fileManager.CreateDirectory(LEOutput);
             Console.WriteLine("Output file: " + LECSVPath);
@@ -54,7 +55,7 @@ namespace LiveeditOutput {
                 string stamp = (timecode.TimecodeToMillisecond(cueDataList[i].timecodeStart)).ToString();
                 // Cue ids run c0, c1, … in list order. markerName is inserted without XML
                 // escaping, so a quote or ampersand in it would break the file.
-                string csvLine = @"                <cue id=""c" + i + "\" desc =\"" + cueDataList[i].markerName + "\" start =\"" + stamp + "\" has -duration=\"false\" role =\"r0\" children =\"\" notes =\"\" />";
+                string csvLine = @"                <cue id=""c" + i + "\" desc =\"" + cueDataList[i].markerName + "\" start =\"" + stamp + "\" has-duration=\"false\" role =\"r0\" children =\"\" notes =\"\" />";
                 fileManager.AppendLine(LECSVPath, csvLine);
             }
             fileManager.AppendLine(LECSVPath, "        </track>");
@@ -78,8 +79,8 @@ namespace LiveeditOutput {
             Console.WriteLine("");
             Console.WriteLine("");
 
-            string LEOutput = outputFolder + @"\LiveEdit";
-            string LECSVPath = LEOutput + @"\" + projectName + ".csv";
+            string LEOutput = Path.Combine(outputFolder, "LiveEdit");
+            string LECSVPath = Path.Combine(LEOutput, projectName + ".csv");
 
             fileManager.CreateDirectory(LEOutput);
             Console.WriteLine("Output file: " + LECSVPath);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 using Reaper_to_AE;
 
@@ -34,9 +35,9 @@ namespace MA2
             // file.
             bool sequence_only = moduleDataHandler.getSequenceOnly(moduleData);
 
-            string macroFolder = outputFolder + @"\MA2";
-            string macroFilePath = macroFolder + @"\" + projectName + @"-macro.xml";
-            string timecodeFilePath = macroFolder + @"\" + projectName + @"-timecode.xml";
+            string macroFolder = Path.Combine(outputFolder, "MA2");
+            string macroFilePath = Path.Combine(macroFolder, projectName + @"-macro.xml");
+            string timecodeFilePath = Path.Combine(macroFolder, projectName + @"-timecode.xml");
 
             fileManager.CreateDirectory(macroFolder);
 

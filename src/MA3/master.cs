@@ -21,9 +21,9 @@ namespace MA3 {
             Console.WriteLine("");
             Console.WriteLine("");
 
-            string MAOutput = outputFolder + @"\MA3";
-            string MAMacroPath = MAOutput + @"\" + projectName + "-macro.xml";
-            string MATimecodePath = MAOutput + @"\" + projectName + "-timecode.xml";
+            string MAOutput = Path.Combine(outputFolder, "MA3");
+            string MAMacroPath = Path.Combine(MAOutput, projectName + "-macro.xml");
+            string MATimecodePath = Path.Combine(MAOutput, projectName + "-timecode.xml");
 
             fileManager.CreateDirectory(MAOutput);
             Console.WriteLine("Output folder: " + MAOutput);
@@ -57,6 +57,14 @@ namespace MA3 {
             macro.addMacroLine(MAMacroPath, line, "Assign Sequence " + seqNo + " At Page " + execPage + "." + execNo);
             line++;
             macro.closeMacro(MAMacroPath, projectName);
+
+            // Event index counts from 0 and step from 1, as in the MA2 timecode file.
+            fileManager.CreateEmpty(MATimecodePath);
+            timecodeItem.createNewTimecode(MATimecodePath, projectName, moduleData, getTimecodeLength(cueDataList));
+            for (int i = 0; i < cueDataList.Count; i++) {
+                timecodeItem.addEvent(MATimecodePath, i, i + 1, cueDataList[i].markerName, cueDataList[i].cueNumber, seqNo, timeconverter.TimestampGenerator(cueDataList[i].timecodeStart), execPage, execNo);
+            }
+            timecodeItem.closeTimecode(MATimecodePath);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 using Reaper_to_AE;
 
@@ -21,8 +22,8 @@ namespace MagicQ
             Console.WriteLine("");
             Console.WriteLine("");
 
-            string folder = outputFolder + @"\MagicQ";
-            string path = folder + @"\" + projectName + ".csv";
+            string folder = Path.Combine(outputFolder, "MagicQ");
+            string path = Path.Combine(folder, projectName + ".csv");
 
             // Check if folder exists; if not, create it
 

@@ -28,7 +28,7 @@ namespace Reaper_to_AE
             try
             {
                 // Make a server request
-                string latestVersionString = dbinterface.makeRequest("https://www.cuetool.example/api/getLatestVersion.php");
+                string latestVersionString = dbinterface.makeRequest(DrateLor.Properties.Settings.Default.apiUrl + "getLatestVersion.php");
 
                 // Keep the version part
                 latestVersionString = latestVersionString.Substring(0, 4);
@@ -51,7 +51,7 @@ namespace Reaper_to_AE
         public static string getLatestVersionFeatures()
         {
             // Make a server request
-            string latestVersionString = dbinterface.makeRequest("https://www.cuetool.example/api/getLatestVersion.php");
+            string latestVersionString = dbinterface.makeRequest(DrateLor.Properties.Settings.Default.apiUrl + "getLatestVersion.php");
 
             // Cut away the version part
             latestVersionString = latestVersionString.Substring(5);

@@ -208,7 +208,7 @@ namespace Reaper_to_AE { //This is the namespace for our regular programming, we
             }
             else
             {
-                // panicExit restarts and exits the application, so the return below is only
+                // panicExit exits the application, so the return below is only
                 // reached if it does not.
                 panicExit.WithMessage( "LiveEdit LEXML Import - No scenes found in file" , 53 , "" , true );
                 return null;

@@ -11,6 +11,17 @@ namespace Reaper_to_AE
     /// </summary>
     class Program
     {
+        [STAThread]
+        static void Main(string[] args)
+        {
+            if (CheckForUpdates.updateAvailable())
+            {
+                CheckForUpdates.promptUser();
+            }
+            Run(args);
+            dbinterface.statisticsRequest.Wait();
+        }
+
         // STARTUP
         public static void Run(string[] args)
         {
@@ -30,6 +41,7 @@ namespace Reaper_to_AE
             {
                 Console.WriteLine("NO ARGUMENTS! Syntax:");
                 Console.WriteLine("-reapercsv \"path to file\" -outfolder \"path to folder\" -reaperframerate 25 -software aftereffects -targetframerate 25 -moduledata SeqNr#ExecPage#ExecNr#TCpool\" -import reaper");
+                return;
             }
             else
             {
@@ -80,6 +92,13 @@ namespace Reaper_to_AE
                 Console.WriteLine(importModule);
                 Console.WriteLine("");
 
+                // Hand the values on to the importers, their dialogs and the error report.
+                DrateLor.Properties.Settings.Default.userFilePath = csvFile;
+                DrateLor.Properties.Settings.Default.reaperFPS = reaperFramerate.ToString();
+                DrateLor.Properties.Settings.Default.outputSoftware = softwareName;
+                DrateLor.Properties.Settings.Default.moduleData = moduleData;
+                DrateLor.Properties.Settings.Default.importModule = importModule;
+
               
 
                 // SYNTAX CHECKS
@@ -118,8 +137,6 @@ namespace Reaper_to_AE
                     { panicExit.WithMessage("Requested import module not available: " + importModule, 7, importModule, false); }
             }
             
-            // With no arguments, importModule stays empty and no branch below matches, so an empty
-            // list goes to the output manager.
             List<Markers> markerList = new List<Markers>();
             
             // REAPER Import

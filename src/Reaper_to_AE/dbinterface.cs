@@ -13,6 +13,9 @@ namespace Reaper_to_AE
 {
     class dbinterface
     {
+        // The last statistics request; the start waits for it so the process does not end first.
+        public static Task statisticsRequest = Task.CompletedTask;
+
         /// <summary>
         /// Sends the report on a background task and returns without waiting; no value is
         /// URL-encoded, so '&amp;', '#' or spaces in the arguments change the query.
@@ -25,7 +28,7 @@ namespace Reaper_to_AE
                 try
                 {
                     // Generate URL with error message
-                    string fullUrl = "https://www.cuetool.example/api/exceptionLog.php?version=" + dbinterface.getSoftwareVersion(true) + "&ecode=" + errorcode + "&datadump=" + dataDump + "&reportid=" + reportID + "&importmodule=" + importModule + "&exportmodule=" + exportModule + "&exportmoduledata=" + exportModuleData;
+                    string fullUrl = DrateLor.Properties.Settings.Default.apiUrl + "exceptionLog.php?version=" + dbinterface.getSoftwareVersion(true) + "&ecode=" + errorcode + "&datadump=" + dataDump + "&reportid=" + reportID + "&importmodule=" + importModule + "&exportmodule=" + exportModule + "&exportmoduledata=" + exportModuleData;
                     // Any failure inside the task is handled and logged by makeRequest; the catch
                     // here only covers building the URL and starting the task.
                     Task.Factory.StartNew(() => makeRequest(fullUrl));
@@ -50,8 +53,8 @@ namespace Reaper_to_AE
                     moduleData = moduleData.Replace('#', '-');
 
                     // Generate URL with statistics
-                    string fullUrl = "https://www.cuetool.example/api/statistics.php?version=" + dbinterface.getSoftwareVersion(true) + "&importmodule=" + importModule + "&exportmodule=" + exportModule + "&exportmoduledata=" + moduleData + "&cuecount=" + cueCount + "&targetfps=" + targetFPS;
-                    Task.Factory.StartNew(() => makeRequest(fullUrl));
+                    string fullUrl = DrateLor.Properties.Settings.Default.apiUrl + "statistics.php?version=" + dbinterface.getSoftwareVersion(true) + "&importmodule=" + importModule + "&exportmodule=" + exportModule + "&exportmoduledata=" + moduleData + "&cuecount=" + cueCount + "&targetfps=" + targetFPS;
+                    statisticsRequest = Task.Factory.StartNew(() => makeRequest(fullUrl));
                 }
                 catch
                 {
@@ -169,7 +172,7 @@ namespace Reaper_to_AE
                         ASCIIEncoding AE = new ASCIIEncoding();
                         string postData = "reportid=" + reportID + "&" + "userFileContent=" + varFileContent;
                         byte[] data = AE.GetBytes(postData);
-                        WebRequest requestt = WebRequest.Create("https://www.cuetool.example/api/uploadExceptionSource.php");
+                        WebRequest requestt = WebRequest.Create(DrateLor.Properties.Settings.Default.apiUrl + "uploadExceptionSource.php");
                         requestt.Method = "POST";
                         requestt.ContentType = "application/x-www-form-urlencoded";
                         // ContentLength must equal the byte count written below, otherwise the

@@ -4,12 +4,12 @@ using System.Windows.Forms;
 namespace Reaper_to_AE { //This is the namespace for our regular programming, we dont want our programming to be inside the forms namespace so we define a new namespace here
 
     /// <summary>
-    /// Fatal error handler that reports the error, shows a message and restarts the application.
+    /// Fatal error handler that reports the error, shows a message and ends the application.
     /// </summary>
     public class panicExit {
 
         /// <summary>
-        /// This never returns to its caller, because it always ends with Restart and Exit.
+        /// This never returns to its caller, because it always ends with Exit.
         /// </summary>
         public static void WithMessage( String reason , int errorcode , String dataDump , bool sendCSV) {
 
@@ -44,10 +44,10 @@ namespace Reaper_to_AE { //This is the namespace for our regular programming, we
 
             String randomID = new String(stringChars);
 
-            //Surpress error and reboot
+            //Report the error
             dbinterface.sendErrorMessage( errorcode.ToString(), dataDump, randomID, importType, outputSoftware, moduleData);
             // The 2-second waits let the report and upload calls finish before the application
-            // restarts.
+            // exits.
             System.Threading.Thread.Sleep( 2000 );
 
             MessageBoxButtons buttons = MessageBoxButtons.OK;
@@ -59,9 +59,7 @@ namespace Reaper_to_AE { //This is the namespace for our regular programming, we
                 System.Threading.Thread.Sleep( 2000 );
             }
 
-            //BEWARE!! THIS WILL CAUSE A RESTART LOOP UPON START!!
-            Application.Restart();
-            // Exit code 1 marks the exit as a failure once the restart has been requested.
+            // Exit code 1 marks the run as a failure.
             Environment.Exit( 1 );
         }
     }

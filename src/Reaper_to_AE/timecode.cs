@@ -7,6 +7,9 @@ namespace Reaper_to_AE
     /// </summary>
     public class timecode
     {
+        // Names of the five slots of a timecode array.
+        public enum enumIndices { hour, minute, secound, frame, framerate }
+
         // Receives a string, returns an array.
         public static double[] StringToArray(string originalString, double framerate)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 using Reaper_to_AE;
 
@@ -23,8 +24,8 @@ namespace Watchout
 
             // Output goes to a "Watchout" subfolder and the file takes the project name, e.g.
             // Out\Watchout\Song.txt.
-            string folder = outputFolder + @"\Watchout";
-            string path = folder + @"\" + projectName + ".txt";
+            string folder = Path.Combine(outputFolder, "Watchout");
+            string path = Path.Combine(folder, projectName + ".txt");
 
             // Check if folder exists; if not, create it
 
@@ -41,7 +42,7 @@ namespace Watchout
 
             // Fill the document
 
-            fileManager.ExportInternalFile(@"Codebase\Watchout\template-start.txt", path);
+            fileManager.ExportInternalFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Codebase", "Watchout", "template-start.txt"), path);
 
             // The opening cue sits at 0:0:0, with 30 in the rate slot. It is the only call with
             // isFirst set, so it gets the block that opens the list.
@@ -63,7 +64,7 @@ namespace Watchout
 
             // The template end must be appended after every cue, because blocks land in the file
             // in call order.
-            fileManager.ExportInternalFile(@"Codebase\Watchout\template-end.txt", path);
+            fileManager.ExportInternalFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Codebase", "Watchout", "template-end.txt"), path);
         }
 
         /// <summary>
