@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Reaper_to_AE;
 using Xunit;
 
@@ -48,6 +50,23 @@ namespace DrateLor.Tests
             Assert.False(argumentController.software("AfterEffects"));
             Assert.True(argumentController.import("liveedittrackcsv"));
             Assert.False(argumentController.import("watchout"));
+        }
+
+        [Fact]
+        public void ModuledataMayBeLeftOutAndRatesTakeADotInAnyCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Program.Run(new[] { "-reapercsv", Data("markers.csv"), "-outfolder", outFolder, "-reaperframerate", "25.0", "-software", "reaper", "-targetframerate", "25", "-import", "reaper" });
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.Equal("M2,Verse,0:01:10:12,", File.ReadAllLines(Path.Combine(outFolder, "Reaper", "markers.csv"))[2]);
         }
 
         [Fact]

@@ -59,18 +59,7 @@ namespace DrateLor.Tests
                 Press(Find<Button>(dialog, "applyButton"));
             });
 
-            Assert.Equal(new[] { "#,Name,Start,Color", "M1,Bang,0:00:05:12,", "M2,Out,0:01:00:00," }, ImportToReaper("hog4.xml", "hog4"));
-        }
-
-        private void ChooseLexml(int scene, int track, bool applyOffset)
-        {
-            WhenDialogOpens<LiveEditLEXMLimportpopup>(dialog =>
-            {
-                Find<ComboBox>(dialog, "scenePicker").SelectedIndex = scene;
-                Find<ComboBox>(dialog, "trackPicker").SelectedIndex = track;
-                Find<CheckBox>(dialog, "applyTcCheckbox").Checked = applyOffset;
-                Press(Find<PictureBox>(dialog, "exportButton"));
-            });
+            Assert.Equal(new[] { "#,Name,Start,Color", "M1,Bang,0:00:05:12,", "M2,Out,0:01:00:00,", "M3,,0:01:10:00," }, ImportToReaper("hog4.xml", "hog4"));
         }
 
         [Fact]
@@ -87,6 +76,20 @@ namespace DrateLor.Tests
             ChooseLexml(1, 0, false);
 
             Assert.Equal(new[] { "#,Name,Start,Color", "M1,Not this,0:00:01:00," }, ImportToReaper("scenes.lexml", "liveeditlexml"));
+        }
+
+        [Fact]
+        public void LiveEditLexmlForgetsTheTrackOfAnotherScene()
+        {
+            WhenDialogOpens<LiveEditLEXMLimportpopup>(dialog =>
+            {
+                Find<ComboBox>(dialog, "scenePicker").SelectedIndex = 1;
+                Find<ComboBox>(dialog, "trackPicker").SelectedIndex = 1;
+                Find<ComboBox>(dialog, "scenePicker").SelectedIndex = 0;
+                Press(Find<PictureBox>(dialog, "exportButton"));
+            });
+
+            Assert.Equal(new[] { "#,Name,Start,Color", "M1,Intro,0:00:01:12," }, ImportToReaper("scenes.lexml", "liveeditlexml"));
         }
 
         private void ChooseComments(int author, bool includeAuthor, int offsetSeconds, bool nudge)

@@ -67,6 +67,12 @@ namespace DrateLor.Tests
             Assert.Equal(new[] { "ClearAll", "Store Cue 1 Sequence 1 /nc", "Label Sequence 1 Cue 1 \"Intro\"", "Store Cue 2 Sequence 1 /nc", "Label Sequence 1 Cue 2 \"Verse\"", "Label Sequence 1 \"markers\"", "Assign Sequence 1 At Page 2.3" }, macro);
             Assert.Equal(new[] { "150s", "2114s" }, events.Select(e => e.Attribute("Time").Value));
             Assert.Equal("ShowData.DataPools.Default.Sequences.Sequence 1.Cue 2", events[1].Element("RealtimeCmd").Attribute("ValCueDestination").Value);
+
+            // An ampersand in a name (the LEXML import keeps it), and a project without markers.
+            ChooseLexml(1, 1, false);
+            Assert.Contains("Label Sequence 1 Cue 0 \"CAM1 Wide & slow\"", XDocument.Parse(string.Join("\n", Convert("scenes.lexml", "liveeditlexml", "ma3", "1#2#3#4", Path.Combine("MA3", "scenes-macro.xml")))).Descendants("MacroLine").Select(e => e.Attribute("Command").Value));
+            Convert("no-markers.csv", "reaper", "ma3", "1#2#3#4", Path.Combine("MA3", "no-markers-macro.xml"));
+            Assert.Empty(XDocument.Load(Path.Combine(outFolder, "MA3", "no-markers-timecode.xml")).Descendants("CmdEvent"));
         }
 
         [Fact]
@@ -79,7 +85,7 @@ namespace DrateLor.Tests
             Assert.Equal(start, lines.Take(start.Length));
             Assert.Equal(end, lines.Skip(lines.Length - end.Length));
             Assert.Equal(new[] { "\"markers\", // mName", "\"Intro\", // mName", "\"Verse\", // mName" }, lines.Where(l => l.EndsWith("// mName") && l.StartsWith("\"")));
-            Assert.Equal(new[] { "{ 0.0, 0.001 }, // mTime MStart MDuration", "{ 5.0, 0.001 }, // mTime MStart MDuration", "{ 1:10.48, 0.001 }, // mTime MStart MDuration" }, lines.Where(l => l.EndsWith("// mTime MStart MDuration")));
+            Assert.Equal(new[] { "{ 0.00, 0.001 }, // mTime MStart MDuration", "{ 5.00, 0.001 }, // mTime MStart MDuration", "{ 1:10.48, 0.001 }, // mTime MStart MDuration" }, lines.Where(l => l.EndsWith("// mTime MStart MDuration")));
 
             // Every brace outside strings and comments is closed, in order.
             int depth = 0;
@@ -95,6 +101,9 @@ namespace DrateLor.Tests
                 }
             }
             Assert.Equal(0, depth);
+
+            // Hundredths keep two digits, and the minutes stay when the hours are set.
+            Assert.Equal("1:0:5.04", global::Watchout.timeconverter.TimestampGenerator(new double[] { 1, 0, 5, 1, 25 }));
         }
 
         [Fact]
@@ -107,7 +116,7 @@ namespace DrateLor.Tests
             global::Watchout.master.AddCue("3.0", "last", true, false, path);
             string[] lines = File.ReadAllLines(path);
 
-            Assert.Equal(new[] { "{", "}," , "ControlCue {", "},", "ControlCue {", "}" }, lines.Where(l => l.EndsWith("{") || l.StartsWith("}")));
+            Assert.Equal(new[] { "{", "}" , "ControlCue {", "},", "ControlCue {", "}" }, lines.Where(l => l.EndsWith("{") || l.StartsWith("}")));
         }
 
         [Fact]
@@ -120,6 +129,10 @@ namespace DrateLor.Tests
         public void Blender()
         {
             Assert.Equal(new[] { "import bpy", "scene = bpy.context.scene", "bpy.context.scene.render.fps = 25", "scene.frame_start = 0", "scene.frame_end = 2012", "scene.timeline_markers.new('Intro', frame=125)", "scene.timeline_markers.new('Verse', frame=1762)" }, Export("blender", "0", Path.Combine("Blender", "markers.py")));
+
+            // The scene end is counted at the target rate, as the markers are.
+            Assert.Equal("scene.frame_end = 4024", Convert("markers.csv", "reaper", "blender", "0", Path.Combine("Blender", "markers.py"), "50")[4]);
+            Assert.Equal(new[] { "import bpy", "scene = bpy.context.scene", "bpy.context.scene.render.fps = 25", "scene.frame_start = 0", "scene.frame_end = 0" }, Convert("no-markers.csv", "reaper", "blender", "0", Path.Combine("Blender", "no-markers.py")));
         }
 
         [Fact]
@@ -130,6 +143,10 @@ namespace DrateLor.Tests
 
             Assert.Equal(new[] { "Intro", "Verse" }, cues.Select(c => c.Attribute("desc").Value));
             Assert.Equal(new[] { "5000", "70480" }, cues.Select(c => c.Attribute("start").Value));
+
+            ChooseLexml(1, 1, false);
+            Convert("scenes.lexml", "liveeditlexml", "liveedit", "0", Path.Combine("LiveEdit", "scenes.lexml"));
+            Assert.Equal(new[] { "CAM1 Wide & slow", "CAM2" }, XDocument.Load(Path.Combine(outFolder, "LiveEdit", "scenes.lexml")).Descendants("cue").Select(c => c.Attribute("desc").Value));
         }
 
         [Fact]

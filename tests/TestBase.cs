@@ -32,12 +32,13 @@ namespace DrateLor.Tests
         }
 
         /// <summary>
-        /// Runs the command line on a data file at -reaperframerate 25 and -targetframerate 25,
-        /// and returns the lines of one file it wrote, given relative to the output folder.
+        /// Runs the command line on a data file, at -reaperframerate 25 and -targetframerate 25
+        /// unless given, and returns the lines of one file it wrote, given relative to the output
+        /// folder.
         /// </summary>
-        protected string[] Convert(string input, string import, string software, string moduleData, string writtenFile)
+        protected string[] Convert(string input, string import, string software, string moduleData, string writtenFile, string targetFramerate = "25")
         {
-            Program.Run(new[] { "-reapercsv", Data(input), "-outfolder", outFolder, "-reaperframerate", "25", "-software", software, "-targetframerate", "25", "-moduledata", moduleData, "-import", import });
+            Program.Run(new[] { "-reapercsv", Data(input), "-outfolder", outFolder, "-reaperframerate", "25", "-software", software, "-targetframerate", targetFramerate, "-moduledata", moduleData, "-import", import });
             return File.ReadAllLines(Path.Combine(outFolder, writtenFile));
         }
 
@@ -59,6 +60,20 @@ namespace DrateLor.Tests
                 act(form);
             };
             timer.Start();
+        }
+
+        /// <summary>
+        /// Picks the scene, then the track, in the LEXML dialog, sets the offset box and applies.
+        /// </summary>
+        protected static void ChooseLexml(int scene, int track, bool applyOffset)
+        {
+            WhenDialogOpens<LiveEditLEXMLimportpopup>(dialog =>
+            {
+                Find<ComboBox>(dialog, "scenePicker").SelectedIndex = scene;
+                Find<ComboBox>(dialog, "trackPicker").SelectedIndex = track;
+                Find<CheckBox>(dialog, "applyTcCheckbox").Checked = applyOffset;
+                Press(Find<PictureBox>(dialog, "exportButton"));
+            });
         }
 
         protected static TControl Find<TControl>(Form form, string name) where TControl : Control

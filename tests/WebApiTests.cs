@@ -84,5 +84,26 @@ namespace DrateLor.Tests
             AnswerNext();
             Assert.False(CheckForUpdates.updateAvailable());
         }
+
+        [Fact]
+        public void AShortReplyOrNoReplyDoesNotBreakTheUpdatePrompt()
+        {
+            reply = "1001";
+            AnswerNext();
+            Assert.Equal("", CheckForUpdates.getLatestVersionFeatures());
+
+            // With the web API gone, a version the user once ignored leads to no prompt.
+            listener.Stop();
+            int ignored = Settings.Default.ignoredVersion;
+            Settings.Default.ignoredVersion = 1001;
+            try
+            {
+                CheckForUpdates.promptUser();
+            }
+            finally
+            {
+                Settings.Default.ignoredVersion = ignored;
+            }
+        }
     }
 }

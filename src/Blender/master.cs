@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 using Reaper_to_AE;
 using static Reaper_to_AE.fileManager;
@@ -37,13 +38,11 @@ namespace Blender
             // Create Header
             fileManager.AppendLine(outputFile, "import bpy");
             fileManager.AppendLine(outputFile, "scene = bpy.context.scene");
-            // targetFramerate.ToString() follows the current culture, so a fractional rate may be
-            // written with a comma, which Python will not parse.
-            fileManager.AppendLine(outputFile, "bpy.context.scene.render.fps = " + targetFramerate.ToString());
+            // The rate is written with a dot whatever the culture, as Python reads it.
+            fileManager.AppendLine(outputFile, "bpy.context.scene.render.fps = " + targetFramerate.ToString(CultureInfo.InvariantCulture));
             fileManager.AppendLine(outputFile, "scene.frame_start = 0");
-            // This throws when cueDataList is empty, because the end frame is taken from the last
-            // list entry.
-            fileManager.AppendLine(outputFile, "scene.frame_end = " + timecode.getTimecodeLength(cueDataList));
+            // The end frame is taken from the last list entry, or 0 when the list is empty.
+            fileManager.AppendLine(outputFile, "scene.frame_end = " + timecode.getTimecodeLength(cueDataList, targetFramerate));
 
             // Write data
             for (int i = 0; i < cueDataList.Count; i++)

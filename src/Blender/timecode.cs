@@ -7,14 +7,17 @@ namespace Blender
     class timecode
     {
         /// <summary>
-        /// Returns the absolute frame of the last marker in list order plus some padding, formatted
-        /// for use as the scene end frame.
+        /// Returns the absolute frame of the last marker in list order plus some padding, at the
+        /// target rate, formatted for use as the scene end frame. An empty list gives "0".
         /// </summary>
-        public static string getTimecodeLength(List<Reaper_to_AE.Markers> cueDataList)
+        public static string getTimecodeLength(List<Reaper_to_AE.Markers> cueDataList, double targetFramerate)
         {
-            // The last element is used as the latest time, so the list must be sorted and
-            // non-empty.
+            // The last element is used as the latest time, so the list must be sorted.
             int lastestTimecode = cueDataList.Count - 1;
+            if (lastestTimecode < 0)
+            {
+                return "0";
+            }
 
             Console.WriteLine("TC BEFORE: " + cueDataList[lastestTimecode].timecodeStart[0].ToString() + "." + cueDataList[lastestTimecode].timecodeStart[1].ToString() + "." + cueDataList[lastestTimecode].timecodeStart[2].ToString() + "." + cueDataList[lastestTimecode].timecodeStart[3].ToString());
 
@@ -45,7 +48,7 @@ namespace Blender
             Console.WriteLine("TC AFTER: " + cueDataList[lastestTimecode].timecodeStart[0].ToString() + "." + cueDataList[lastestTimecode].timecodeStart[1].ToString() + "." + cueDataList[lastestTimecode].timecodeStart[2].ToString() + "." + cueDataList[lastestTimecode].timecodeStart[3].ToString());
 
 
-            string lastTimecode = GetAbsoluteFrame(offsetTimecodeFixed).ToString();
+            string lastTimecode = GetAbsoluteFrame(Converter(offsetTimecodeFixed, targetFramerate)).ToString();
 
             return lastTimecode;
         }

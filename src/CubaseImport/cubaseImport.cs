@@ -123,13 +123,13 @@ namespace CubaseImport
                         catch {
                             panicExit.WithMessage("Cubase Import - Error adding new cue to list", 34, line, true);
                         }
-            
-                        // Clearing these stops the next marker from reusing values read for this
-                        // one.
-                        newMarkerID = 0;
-                        newMarkerOffset = null;
-                        newMarkerName = null;
                     }
+            
+                    // Clearing these stops the next marker from reusing values read for this
+                    // one, whether it was kept or discarded.
+                    newMarkerID = 0;
+                    newMarkerOffset = null;
+                    newMarkerName = null;
 
                 }
             }

@@ -120,8 +120,9 @@ namespace Hog4Import {
 
                         string inputStr = cueName;
                         int index = inputStr.IndexOf("\"");
-                        if (index > 0) cueName = inputStr.Substring(0, index);
-                        String lastTrackNumberChar = cueName.Substring(cueName.Length - 1);
+                        // An empty name has its closing quote at index 0.
+                        if (index >= 0) cueName = inputStr.Substring(0, index);
+                        String lastTrackNumberChar = cueName.Substring(Math.Max(cueName.Length - 1, 0));
                         // The source frame rate comes from the reaperFPS setting. A non-integer
                         // value there makes Int32.Parse throw here, outside any catch.
                         double[] ma2Start = convertHOGtimecode(eventTime, Int32.Parse(Settings.Default.reaperFPS));

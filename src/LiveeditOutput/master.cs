@@ -53,9 +53,9 @@ namespace LiveeditOutput {
 
                 }
                 string stamp = (timecode.TimecodeToMillisecond(cueDataList[i].timecodeStart)).ToString();
-                // Cue ids run c0, c1, … in list order. markerName is inserted without XML
-                // escaping, so a quote or ampersand in it would break the file.
-                string csvLine = @"                <cue id=""c" + i + "\" desc =\"" + cueDataList[i].markerName + "\" start =\"" + stamp + "\" has-duration=\"false\" role =\"r0\" children =\"\" notes =\"\" />";
+                // Cue ids run c0, c1, … in list order. markerName is escaped for the XML
+                // attribute.
+                string csvLine = @"                <cue id=""c" + i + "\" desc =\"" + System.Security.SecurityElement.Escape(cueDataList[i].markerName) + "\" start =\"" + stamp + "\" has-duration=\"false\" role =\"r0\" children =\"\" notes =\"\" />";
                 fileManager.AppendLine(LECSVPath, csvLine);
             }
             fileManager.AppendLine(LECSVPath, "        </track>");

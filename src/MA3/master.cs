@@ -47,12 +47,12 @@ namespace MA3 {
                 macro.addMacroLine(MAMacroPath, line, "Store Cue " + cueDataList[i].cueNumber + " Sequence " + seqNo + " /nc");
                 line++;
                 // &quot; is the XML entity for a double quote, because this text ends up inside
-                // the XML macro file. Marker names are inserted as they are.
-                macro.addMacroLine(MAMacroPath, line, "Label Sequence " + seqNo + " Cue " + cueDataList[i].cueNumber + " &quot;" + cueDataList[i].markerName + "&quot;");
+                // the XML macro file. Marker names are escaped for it too.
+                macro.addMacroLine(MAMacroPath, line, "Label Sequence " + seqNo + " Cue " + cueDataList[i].cueNumber + " &quot;" + System.Security.SecurityElement.Escape(cueDataList[i].markerName) + "&quot;");
                 line++;
             }
 
-            macro.addMacroLine(MAMacroPath, line, "Label Sequence " + seqNo + " &quot;" + projectName + "&quot;");
+            macro.addMacroLine(MAMacroPath, line, "Label Sequence " + seqNo + " &quot;" + System.Security.SecurityElement.Escape(projectName) + "&quot;");
             line++;
             macro.addMacroLine(MAMacroPath, line, "Assign Sequence " + seqNo + " At Page " + execPage + "." + execNo);
             line++;
@@ -70,10 +70,13 @@ namespace MA3 {
         /// <summary>
         /// Returns the last marker's start plus about ten seconds, in 30 fps frames. For example,
         /// second 30 becomes 40, and 1:50 becomes 2:05. Minutes are not carried into hours. An
-        /// empty list throws, because the index becomes -1.
+        /// empty list gives "0".
         /// </summary>
         public static string getTimecodeLength(List<Markers> cueDataList) {
             int listLength = cueDataList.Count - 1;
+            if (listLength < 0) {
+                return "0";
+            }
             Console.WriteLine("TC BEFORE: " + cueDataList[listLength].timecodeStart[0] + "." + cueDataList[listLength].timecodeStart[1] + "." + cueDataList[listLength].timecodeStart[2] + "." + cueDataList[listLength].timecodeStart[3]);
             double[] longTimecode = cueDataList[listLength].timecodeStart;
             // Works on a copy so the marker's own timecodeStart is untouched. Because of this, "TC

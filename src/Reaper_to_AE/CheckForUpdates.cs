@@ -45,8 +45,7 @@ namespace Reaper_to_AE
         }
 
         /// <summary>
-        /// Not guarded by try, so a reply shorter than 5 characters makes Substring throw
-        /// ArgumentOutOfRangeException.
+        /// Returns "" when the request fails or the reply is shorter than 5 characters.
         /// </summary>
         public static string getLatestVersionFeatures()
         {
@@ -54,7 +53,7 @@ namespace Reaper_to_AE
             string latestVersionString = dbinterface.makeRequest(DrateLor.Properties.Settings.Default.apiUrl + "getLatestVersion.php");
 
             // Cut away the version part
-            latestVersionString = latestVersionString.Substring(5);
+            latestVersionString = latestVersionString.Length < 5 ? "" : latestVersionString.Substring(5);
 
             return latestVersionString;
         }
@@ -121,8 +120,9 @@ namespace Reaper_to_AE
             // Check if allowed to phone home --- if not skip simply
             if (DrateLor.Properties.Settings.Default.allowPhoneHome)
             {
-                // Check if version is ignored by user
-                if (DrateLor.Properties.Settings.Default.ignoredVersion == getLatestVersion())
+                // Check if version is ignored by user, or could not be had (0)
+                int latestVersion = getLatestVersion();
+                if (DrateLor.Properties.Settings.Default.ignoredVersion == latestVersion || latestVersion == 0)
                 {
                     return;
                 }

@@ -23,8 +23,7 @@ namespace Reaper_to_AE { //This is the namespace for our regular programming, we
             List<Markers> returnList = new List<Markers>();
 
             String line;
-            // The reader is never disposed, so the file handle stays open until the reader is
-            // collected.
+            // The reader is closed once every line is parsed.
             StreamReader sr = new StreamReader(sourceFilePath);
 
             bool sceneBlockActive = false;
@@ -184,6 +183,7 @@ namespace Reaper_to_AE { //This is the namespace for our regular programming, we
                 }
 
             }
+            sr.Close();
             #endregion
 
             if ( lexmlScenes.Count > 0 )

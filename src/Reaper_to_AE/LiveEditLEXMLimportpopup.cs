@@ -44,6 +44,9 @@ namespace Reaper_to_AE {
             selectedSceneIndex = int.Parse( ((ComboboxItem)scenePicker.SelectedItem).Value.ToString() );
 
             trackPicker.Items.Clear();
+            // The new scene's tracks are not picked yet, so track 0 counts, as when the dialog
+            // opens.
+            selectedTrackIndex = 0;
 
             LiveEditLEXMLscene selectedScene = new LiveEditLEXMLscene();
 

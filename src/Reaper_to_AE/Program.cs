@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO.Compression;
 
 namespace Reaper_to_AE
@@ -51,17 +52,18 @@ namespace Reaper_to_AE
                     // Values are read by position, not by flag name. They sit at indexes 1, 3, 5,
                     // 7, 9, 11 and 13, so the flags must come in the order shown in the syntax
                     // line. A missing index throws, and the outer catch keeps every value not yet
-                    // read at its default.
+                    // read at its default. Without the -moduledata pair, -import's value sits at
+                    // index 11, and moduledata is then read from the missing index 13.
                     csvFile = args[1];
                     outputFolder = args[3];
-                    // double.Parse uses the current culture's decimal separator.
-                    reaperFramerate = double.Parse(args[5]);
+                    // Framerates are read with a dot as decimal separator, whatever the culture.
+                    reaperFramerate = double.Parse(args[5], CultureInfo.InvariantCulture);
                     softwareName = args[7];
-                    targetFramerate = double.Parse(args[9]);
-                    importModule = args[13];
+                    targetFramerate = double.Parse(args[9], CultureInfo.InvariantCulture);
+                    importModule = args[args.Length > 13 ? 13 : 11];
                     try
                     {
-                        moduleData = args[11];
+                        moduleData = args[args.Length > 13 ? 11 : 13];
                     }
                     catch
                     {

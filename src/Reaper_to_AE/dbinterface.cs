@@ -155,7 +155,7 @@ namespace Reaper_to_AE
 
         /// <summary>
         /// This method asks the user for consent on every call and does not check allowPhoneHome.
-        /// The file content is sent in the form body without URL-encoding.
+        /// The file content is URL-encoded into the form body.
         /// </summary>
         public static void uploadCSV (string filePath, Int32 errorCode, string reportID)
         {
@@ -168,9 +168,9 @@ namespace Reaper_to_AE
                     try
                     {
                         string varFileContent = File.ReadAllText(filePath);
-                        // ASCIIEncoding replaces every non-ASCII character with '?'.
+                        // After URL-encoding the body is plain ASCII.
                         ASCIIEncoding AE = new ASCIIEncoding();
-                        string postData = "reportid=" + reportID + "&" + "userFileContent=" + varFileContent;
+                        string postData = "reportid=" + reportID + "&" + "userFileContent=" + WebUtility.UrlEncode(varFileContent);
                         byte[] data = AE.GetBytes(postData);
                         WebRequest requestt = WebRequest.Create(DrateLor.Properties.Settings.Default.apiUrl + "uploadExceptionSource.php");
                         requestt.Method = "POST";

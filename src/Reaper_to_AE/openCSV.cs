@@ -109,8 +109,8 @@ namespace Reaper_to_AE { //This is the namespace for our regular programming, we
 
                 //Conver content to cue data
                 try {
-                    // An empty first column makes Substring throw, which is caught here, but the
-                    // same call further down is not caught.
+                    // An empty first column makes Substring throw, which is caught here. The same
+                    // check further down treats such a row as no marker.
                     String markerRowID = readRow[0].Substring( 0 , 1 ); //is it a marker or Start or End etc?
                     if ( markerRowID == "M" ) {
                         String cueNumberString = readRow[0].Substring( 1 );
@@ -123,7 +123,7 @@ namespace Reaper_to_AE { //This is the namespace for our regular programming, we
 
 
                 #region Verify that we are not getting "START" or "END" rows, only cue markers
-                String markerRowID2 = readRow[0].Substring( 0 , 1 ); //is it a marker or Start or End etc?
+                String markerRowID2 = readRow[0].Length > 0 ? readRow[0].Substring( 0 , 1 ) : ""; //is it a marker or Start or End etc?
                 // Only rows whose ID starts with M become markers, so region and other rows are
                 // skipped.
                 if ( markerRowID2 == "M" ) {
@@ -180,8 +180,8 @@ namespace Reaper_to_AE { //This is the namespace for our regular programming, we
             lines = File.ReadAllLines( filePath ).Length;
             #endregion
 
-            // Lines 1 to lines-1 are joined, so the last line is left out of the string.
-            for ( int i = 1 ; i < lines ; i++ ) {
+            // Lines 1 to lines are joined, readThisLine counting from 1.
+            for ( int i = 1 ; i <= lines ; i++ ) {
                 returnString = returnString + readThisLine( filePath , i ) + "  |  ";
             }
 

@@ -47,10 +47,10 @@ namespace Watchout
             // The opening cue sits at 0:0:0, with 30 in the rate slot. It is the only call with
             // isFirst set, so it gets the block that opens the list.
             double[] default_wo_tc_value = new double[] { 0, 0, 0, 0, 30 };
-            AddCue(timeconverter.TimestampGenerator(default_wo_tc_value), projectName, false, true, path);
+            AddCue(timeconverter.TimestampGenerator(default_wo_tc_value), projectName, cueDataList.Count == 0, true, path);
 
             // Only the final marker gets isLast, which closes its block with "}" instead of "},".
-            // With an empty list, the opening cue is the only cue written.
+            // With an empty list, the opening cue is the only cue written, and it is the last.
             for (int i = 0; i < cueDataList.Count; i++)
             {
                 bool isLast = false;
@@ -69,7 +69,8 @@ namespace Watchout
 
         /// <summary>
         /// Writes one cue block. isFirst is checked before isLast, so a call with both set writes
-        /// the opening form. Every cue gets a 0.001 duration and run set to true.
+        /// the opening form, closed without a comma. Every cue gets a 0.001 duration and run set
+        /// to true.
         /// </summary>
         public static void AddCue(string timestamp, string name, bool isLast, bool isFirst, string path)
         {
@@ -90,7 +91,7 @@ namespace Watchout
                 fileManager.AppendLine(path, "0.0, // mJumpTime");
                 fileManager.AppendLine(path, "0.0, // mRestartDelay");
                 fileManager.AppendLine(path, "\"\" // mJumpCue");
-                fileManager.AppendLine(path, "},");
+                fileManager.AppendLine(path, isLast ? "}" : "},");
             }
             else if (isLast) {
                 // The last cue has no trailing comma, so the closing template follows it directly.

@@ -26,9 +26,9 @@ namespace Watchout
         }
 
         /// <summary>
-        /// Builds "h:m:s.ff". Hours and minutes are left out when zero. The part after the dot is
-        /// the frame value converted at 100, so it reads as hundredths. Example: 0:1:5 with 50
-        /// gives "1:5.50".
+        /// Builds "h:m:s.ff". Hours are left out when zero, minutes when both are zero. The part
+        /// after the dot is the frame value converted at 100, as two digits, so it reads as
+        /// hundredths. Example: 0:1:5 with 50 gives "1:5.50".
         /// </summary>
         public static string TimestampGenerator(double[] originalTimecode)
         {
@@ -37,10 +37,10 @@ namespace Watchout
             string hours = ""; string minutes = ""; string seconds = ""; string frames = "";
 
             if (originalTimecode[0] != 0) { hours = originalTimecode[0].ToString() + ":"; }
-            if (originalTimecode[1] != 0) { minutes = originalTimecode[1].ToString() + ":"; }
+            if (originalTimecode[1] != 0 || originalTimecode[0] != 0) { minutes = originalTimecode[1].ToString() + ":"; }
 
             seconds = originalTimecode[2].ToString();
-            frames = timecodeRAW[3].ToString();
+            frames = timecodeRAW[3].ToString("00");
 
             string timestampFinal = hours + minutes + seconds + "." + frames;
             return timestampFinal;

@@ -40,10 +40,9 @@ class Program
             }
             else if (page == "uploadExceptionSource.php")
             {
-                // The body is "reportid=<id>&userFileContent=<file text>", the text not encoded.
-                string body = new StreamReader(context.Request.InputStream, Encoding.ASCII).ReadToEnd();
-                int split = body.IndexOf('&');
-                Log(logFile, page, new[] { body.Substring(0, split), body.Substring(split + 1) });
+                // The body is the form "reportid=<id>&userFileContent=<file text>", URL-encoded.
+                var form = System.Web.HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream, Encoding.ASCII).ReadToEnd());
+                Log(logFile, page, form.AllKeys.Select(key => key + "=" + form[key]));
             }
             else if (page == "getLatestVersion.php")
             {
